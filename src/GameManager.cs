@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-public enum GameState { Menu , GamePlay, LevelUp, GameOver}
+public enum GameState { Menu , GamePlay, LevelUp, GameOver, Store}
 
 public class GameManager : MonoBehaviour
 {
@@ -414,6 +414,7 @@ public class GameManager : MonoBehaviour
     void LevelCompleted()
     {
         MatchWon();
+        myLevelManager.IncreaseLevel();
         UIManager._instance.ContinueToNextLevel();
     }
     /// <summary>

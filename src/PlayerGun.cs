@@ -261,8 +261,8 @@ public class PlayerGun : MonoBehaviour
 
         tempBullet.GetComponent<Rigidbody2D>().AddForce(dir * 700);
 
-        // Gun rewards get spin and a fixed child scale of 0.24.
-        if(myGunInfo.myType == RewardType.Gun)
+        // Gun weapons get spin and a fixed child scale of 0.24.
+        if(myGunInfo.myType == WeaponType.Gun)
         {
             tempBullet.GetComponent<Rigidbody2D>().AddTorque(50);
             tempBullet.transform.GetChild(0).localScale = Vector3.one * 0.24f;
