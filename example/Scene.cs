@@ -9,11 +9,13 @@ using UnityEngine.UI;
 /// </summary>
 public static class Scene0
 {
-    const float AIM_START_DEGREES = 70f;
+    const float AIM_START_DEGREES = 60f;
     // Gun pivot on the player (feet at the origin, 0.5 x 1 body): high enough that the sweep clears
     // the next staircase's steps for most run lengths, low enough that low balls still hit them.
     const float GUN_X = 0.05f, GUN_Y = 0.65f;
-    const float SIX_Y = 0.35f, FOUR_Y = 0.9f, OUT_Y = 1.45f;
+    // The tower stands TOWER_X beyond its stair, away from the player, so its boxes lie within the sweep
+    // whatever the lengths of the two staircases.
+    const float TOWER_X = 0.8f, SIX_Y = 0.35f, FOUR_Y = 0.9f, OUT_Y = 1.45f;
     const float STAIR_W = 0.4f, STAIR_H = 0.35f;
     const float PLAYER_X = 0.6f, FIRST_STAIR_Y = -2f;
     const float PAGE_X = 1000f;
@@ -159,14 +161,14 @@ public static class Scene0
         var enemy = Obj("Enemy", null);
         var ec = enemy.AddComponent<EnemyController>();
         ec.myHealth = 1;
-        ec.mySprite = Obj("Tower", enemy.transform, 0, 0.9f);
+        ec.mySprite = Obj("Tower", enemy.transform, TOWER_X, 0.9f);
         ec.mySpriteRenderer = Sr(ec.mySprite, Art("Tower", 60, 170));
         ec.sixGO = ScoreBoxGO(enemy.transform, "Six", 6, SIX_Y, out ec.sixSR);
         ec.fourGO = ScoreBoxGO(enemy.transform, "Four", 4, FOUR_Y, out ec.fourSR);
         ec.outGO = ScoreBoxGO(enemy.transform, "Out", 0, OUT_Y, out ec.outSR);
-        ec.wicketSR = Sr(Obj("Wicket", enemy.transform, 0, OUT_Y + 0.4f), Art("Wicket", 30, 30));
+        ec.wicketSR = Sr(Obj("Wicket", enemy.transform, TOWER_X, OUT_Y + 0.4f), Art("Wicket", 30, 30));
 
-        var gunGO = Obj("EnemyGun", enemy.transform, -0.4f, 1f);
+        var gunGO = Obj("EnemyGun", enemy.transform, TOWER_X - 0.4f, 1f);
         var gun = gunGO.AddComponent<EnemyGun>();
         ec.myGun = gun;
         gun.myGunInfo = Gun(Art("Enemy Gun", 40, 15));
@@ -176,8 +178,8 @@ public static class Scene0
         gun.myGunRigidBody = gunGO.AddComponent<Rigidbody2D>();
         gun.myGunRigidBody.simulated = false;
         gun.gunMaterial = new PhysicsMaterial2D();
-        gun.lookAtTransform = Obj("LookAt", enemy.transform, -0.4f, 1f).transform;
-        gun.prevLookAtPos = Obj("PrevLookAtPos", enemy.transform, -0.4f, 1f).transform;
+        gun.lookAtTransform = Obj("LookAt", enemy.transform, TOWER_X - 0.4f, 1f).transform;
+        gun.prevLookAtPos = Obj("PrevLookAtPos", enemy.transform, TOWER_X - 0.4f, 1f).transform;
         gun.gunGO = gunGO;
         gun.bulletInitialPos = Obj("BulletInitialPos", gunGO.transform).transform;
         gun.bulletDirection = Obj("BulletDirection", gunGO.transform, -1, 0).transform;
@@ -192,7 +194,7 @@ public static class Scene0
 
     static GameObject ScoreBoxGO(Transform parent, string name, int score, float y, out SpriteRenderer sr)
     {
-        var box = Obj(name, parent, 0, y);
+        var box = Obj(name, parent, TOWER_X, y);
         box.tag = "Scores";
         sr = Sr(box, Art(name, 60, 50));
         box.AddComponent<BoxCollider2D>().isTrigger = true;
