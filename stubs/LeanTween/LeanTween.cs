@@ -249,19 +249,16 @@ public static class LeanTween
 
     public static LTDescr rotateZ(GameObject go, float to, float time)
     {
-        LTDescr d = Add(go, time);
-        Vector3 e0 = Vector3.zero;
-        float from = 0;
-        d.begin = () =>
-        {
-            e0 = go.transform.localEulerAngles;
-            from = Nearest(e0.z, to);
-        };
-        d.apply = t => go.transform.localEulerAngles = new Vector3(e0.x, e0.y, L(from, to, t));
-        return d;
+        return Rotate(go, to, time, true);
     }
 
     public static LTDescr rotateY(GameObject go, float to, float time)
+    {
+        return Rotate(go, to, time, false);
+    }
+
+    // Turns the local euler angle z (or y), keeping the other two as they were at the start.
+    static LTDescr Rotate(GameObject go, float to, float time, bool aroundZ)
     {
         LTDescr d = Add(go, time);
         Vector3 e0 = Vector3.zero;
@@ -269,9 +266,13 @@ public static class LeanTween
         d.begin = () =>
         {
             e0 = go.transform.localEulerAngles;
-            from = Nearest(e0.y, to);
+            from = Nearest(aroundZ ? e0.z : e0.y, to);
         };
-        d.apply = t => go.transform.localEulerAngles = new Vector3(e0.x, L(from, to, t), e0.z);
+        d.apply = t =>
+        {
+            float a = L(from, to, t);
+            go.transform.localEulerAngles = aroundZ ? new Vector3(e0.x, e0.y, a) : new Vector3(e0.x, a, e0.z);
+        };
         return d;
     }
 
