@@ -12,7 +12,7 @@ public static class Scene0
     const float AIM_START_DEGREES = 60f;
     // Gun pivot on the player (feet at the origin, 0.5 x 1 body): high enough that the sweep clears
     // the next staircase's steps for most run lengths, low enough that low balls still hit them.
-    const float GUN_X = 0.05f, GUN_Y = 0.65f;
+    const float GUN_X = 0.05f, GUN_Y = 0.9f;
     // The tower stands TOWER_X beyond its stair, away from the player, so its boxes lie within the sweep
     // whatever the lengths of the two staircases.
     const float TOWER_X = 0.8f, SIX_Y = 0.35f, FOUR_Y = 0.9f, OUT_Y = 1.45f;
@@ -196,7 +196,7 @@ public static class Scene0
     {
         var box = Obj(name, parent, TOWER_X, y);
         box.tag = "Scores";
-        sr = Sr(box, Art(name, 60, 50));
+        sr = Sr(box, Art(name, 20, 50));
         box.AddComponent<BoxCollider2D>().isTrigger = true;
         box.AddComponent<ScoreBox>().myScore = score;
         return box;

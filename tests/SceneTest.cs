@@ -22,6 +22,8 @@ public abstract class SceneTest : IDisposable
         Engine.Reset();
         Engine.Output = lines.Add;
         AdManager.Instance.RewardedAvailable = true;
+        // As at a fresh start of the program: the first staircase faces left (a static the rounds flip).
+        SingleStaircase.currentStaircaseSide = StaircaseSide.Left;
         UnityEngine.Random.InitState(seed);
         beforeStart?.Invoke();
         Program.Start(null);
