@@ -83,8 +83,9 @@ public class EnemyController : Character2DController
     public void GetDamage(int damage,bool isHead)
     {
         
-        // Stops damage that arrives during the death tween from counting again.
-        if (MyState == EnemyState.Dead)
+        // Stops damage that arrives during the death tween from counting again: Dead passes straight
+        // on to Disapearing.
+        if (MyState == EnemyState.Dead || MyState == EnemyState.Disapearing)
             return;
 
         GameController._instance.HeadShotHit(isHead);

@@ -83,7 +83,10 @@ namespace UnityEngine
             c.gameObject = this;
             c.name = name;
             components.Add(c);
-            Engine.components.Add(c);
+            if (!isPrefab)
+            {
+                Engine.components.Add(c);
+            }
             Engine.Sync(this, false);
             return c;
         }
