@@ -108,6 +108,7 @@ namespace UnityEngine
 
             var colliders = Engine.components.OfType<Collider2D>().Where(c => !c.destroyed && c.enabled && c.gameObject.activeInHierarchy).ToList();
             var boxes = colliders.Select(WorldBox).ToList();
+            var bodies = colliders.Select(c => c.Body()).ToList();
             var now = new HashSet<(Collider2D, Collider2D)>();
             var began = new List<(Collider2D, Collider2D)>();
             for (int i = 0; i < colliders.Count; i++)
@@ -115,7 +116,7 @@ namespace UnityEngine
                 for (int j = i + 1; j < colliders.Count; j++)
                 {
                     Collider2D a = colliders[i], b = colliders[j];
-                    Rigidbody2D ba = a.Body(), bb = b.Body();
+                    Rigidbody2D ba = bodies[i], bb = bodies[j];
                     if (!(a.isTrigger || b.isTrigger) || (ba != null && ba == bb) || !(Simulated(ba) || Simulated(bb)) || !Overlap(boxes[i], boxes[j]))
                     {
                         continue;
