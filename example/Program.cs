@@ -16,7 +16,14 @@ public static class Program
         string line;
         while ((line = Console.ReadLine()) != null && line.Trim() != "quit")
         {
-            Run(line);
+            try
+            {
+                Run(line);
+            }
+            catch (FormatException e)
+            {
+                Engine.Log("cannot read an argument: " + e.Message);
+            }
         }
     }
 

@@ -168,10 +168,14 @@ public class GameController : MonoBehaviour
         if (isRewardingBalls)
         {
             // Three extra balls only when out of balls; myBalls is untouched, so the remaining
-            // count rises by 3.
+            // count rises by 3 and the match goes on with a new round, as after a scoring ball.
             currentMatchStats.ballsRemaining += 3;
+            TargetAndBallsUI._instance.UpdateBalls(currentMatchStats.ballsRemaining - myBalls);
+            stairManager.ClimbedStaircase();
+            StartRound();
         }
-        player.ReviveThePlayer();
+        else
+            player.ReviveThePlayer();
     }
     #endregion
 

@@ -126,5 +126,9 @@ public class GunSelectionGunInfo : MonoBehaviour
 
         infoPanel.SetActive(true);
         selectedGO.SetActive(true);
+
+        PlayerPrefs.SetInt("SelectedGunEra", assignedEraIndex);
+        PlayerPrefs.SetInt("SelectedGun", assignedGunIndex);
+        GameController._instance.ChangePlayerGun(myGunInfo);
     }
 }

@@ -168,10 +168,21 @@ public class PlayerController : Character2DController
     }
 
     /// <summary>
-    /// Revival is only a passing state that sends the player straight back to Aiming.
+    /// Revival is a passing state that sends the player straight back to Aiming; after a death it
+    /// first stands the body up again at lastPos and puts the gun back.
     /// </summary>
     void Reviving()
     {
+        Rigidbody2D body = GetComponent<Rigidbody2D>();
+        if (!body.isKinematic)
+        {
+            body.isKinematic = true;
+            body.velocity = Vector2.zero;
+            body.angularVelocity = 0;
+            transform.position = lastPos;
+            transform.rotation = Quaternion.Euler(0, staircaseToClimb.myCaseSide == StaircaseSide.Left ? 0 : 180, 0);
+            myGun.PlayerRevived();
+        }
         MyState = PlayerState.Aiming;
     }
 

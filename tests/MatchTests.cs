@@ -177,6 +177,9 @@ public class MatchTests : SceneTest
         Assert.True(IsActive("RevivePanel"));
         Assert.True(IsActive("ExtraBallsText"));
         Assert.Contains("[ad] rewarded video watched", LinesOf("press ReviveButton"));
+        Assert.Equal("3", TextOf("BallsText"));
+        HitBox(4);
+        Assert.Equal("2", TextOf("BallsText"));
         Assert.Equal(PlayerState.Aiming, GameController._instance.player.MyState);
     }
 

@@ -156,6 +156,13 @@ public class MenuTests : SceneTest
 
         Run("press GunStoreCloseButton", "wait 0.35");
         Assert.False(IsActive("GunStorePanel"));
+        string gun = won.myGunInfo.gunName, card = won.name;
+        Assert.Contains("[sound] " + gun + " Reload", LinesOf("press PlayButton", "press TargetOkButton", "wait 2"));
+
+        Program.Start(null);
+        Run("press StoreButton");
+        Assert.True(Find<GunSelectionGunInfo>(card).selectedGO.activeSelf);
+        Assert.False(Gun("0_0").selectedGO.activeSelf);
     }
 
     [Fact]

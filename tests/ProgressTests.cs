@@ -142,6 +142,7 @@ public class ProgressTests : SceneTest
         Run("wait 2");
         var gun = Find<EnemyGun>("EnemyGun");
         var player = Find<PlayerController>("Player");
+        var (stood, upright) = (player.transform.position, player.transform.rotation);
         var shot = LinesOf("call GameController KillThePlayer", "wait 0.2");
         Assert.Contains("[sound] Enemy Gun Reload", shot);
         Assert.NotEqual(0f, gun.gunGO.transform.localEulerAngles.z);
@@ -158,6 +159,13 @@ public class ProgressTests : SceneTest
         Run("wait 1");
         Assert.True(player.transform.position.y < y);
         Assert.True(IsActive("RevivePanel"));
+
+        Run("press ReviveButton", "wait 1");
+        Assert.True(player.GetComponent<Rigidbody2D>().isKinematic);
+        Assert.Equal((stood, upright), (player.transform.position, player.transform.rotation));
+        Assert.Equal(player.transform, player.myGun.gunRB.transform.parent.parent);
+        HitBox(6);
+        Assert.Equal("6", TextOf("ScoreText"));
     }
 
     [Fact]
