@@ -311,9 +311,8 @@ public class EnemyController : Character2DController
             GameController._instance.DamagedTheBoss();
         });
 
-        // Offset by the sprite's local position, so the gun moves to the sprite's spot plus 0.25
-        // instead of keeping its own offset.
-        Vector3 v1 = mySprite.transform.localPosition;
+        // The gun keeps its own offset and moves by the same 0.25.
+        Vector3 v1 = myGun.transform.localPosition;
         LeanTween.moveLocal(myGun.gameObject, new Vector3(v1.x + xPos, v1.y, v1.z), 0.1f);
 
 

@@ -92,7 +92,8 @@ public class EnemyGun : MonoBehaviour {
         if (collider.points.Length < 6)
         {
             Destroy(collider);
-            clone.transform.GetChild(0).gameObject.AddComponent<BoxCollider2D>();
+            // Destroy waits for the frame's end, so the box is made the trigger here.
+            clone.transform.GetChild(0).gameObject.AddComponent<BoxCollider2D>().isTrigger = true;
         }
         // A trigger, so EnemyBulletController gets OnTriggerEnter2D rather than collisions.
         clone.transform.GetChild(0).gameObject.GetComponent<Collider2D>().isTrigger = true;

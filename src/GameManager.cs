@@ -483,9 +483,8 @@ public class GameManager : MonoBehaviour
         {
             var temp = Instantiate(dustParticlesPrefab, pos, Quaternion.identity,transform);
             temp.transform.localScale = Vector3.one * UnityEngine.Random.Range(0.1f, 0.3f);
-            // The int Range(-1, 1) returns -1 or 0 only, so the sideways push is -50 or 0, never
-            // to the right.
-            temp.GetComponent<Rigidbody2D>().AddForce(new Vector2(UnityEngine.Random.Range(-1, 1)*50, UnityEngine.Random.Range(0f, 1f) * 50));
+            // The sideways push is -50 to 50, so particles scatter to both sides.
+            temp.GetComponent<Rigidbody2D>().AddForce(new Vector2(UnityEngine.Random.Range(-1f, 1f)*50, UnityEngine.Random.Range(0f, 1f) * 50));
             LeanTween.alpha(temp, 0, 0.35f).setOnComplete(() => { Destroy(temp); });
         }
     }
@@ -497,8 +496,8 @@ public class GameManager : MonoBehaviour
         {
             var temp = Instantiate(malletsPrefab, pos, Quaternion.identity, transform);
             temp.transform.localScale = Vector3.one * UnityEngine.Random.Range(0.1f, 0.5f);
-            // The same int range gives -150 or 0 sideways; upward force is 0 to 175.
-            temp.GetComponent<Rigidbody2D>().AddForce(new Vector2(UnityEngine.Random.Range(-1, 1) * 150, UnityEngine.Random.Range(0f, 1f) * 175));
+            // Sideways force is -150 to 150; upward force is 0 to 175.
+            temp.GetComponent<Rigidbody2D>().AddForce(new Vector2(UnityEngine.Random.Range(-1f, 1f) * 150, UnityEngine.Random.Range(0f, 1f) * 175));
             // Physics is removed after 4 s, but the mallet objects themselves stay in the scene.
             Destroy(temp.GetComponent<Rigidbody2D>(),4);
             Destroy(temp.GetComponent<Collider2D>(),4);
@@ -594,19 +593,19 @@ public class CoinManager
     int coins;
     public void AddACoin()
     {
-        coins += 1;
+        coins = GetCoinsCount() + 1;
         PlayerPrefs.SetInt("MyCoins", coins);
     }
     public void AddCoins(int coinsToAdd)
     {
         // A negative amount lowers the count here with no floor.
-        coins += coinsToAdd;
+        coins = GetCoinsCount() + coinsToAdd;
         PlayerPrefs.SetInt("MyCoins", coins);
     }
     public bool HasCoins(int coinsLikeToUse)
     {
         // A request of zero or less always passes.
-        if(coinsLikeToUse <= coins)
+        if(coinsLikeToUse <= GetCoinsCount())
         {
             return true;
         }
@@ -614,7 +613,7 @@ public class CoinManager
     }
     public bool CanUseCoins(int coinsUsed)
     {
-        if(coinsUsed <= coins)
+        if(coinsUsed <= GetCoinsCount())
         {
             coins -= coinsUsed;
             PlayerPrefs.SetInt("MyCoins", coins);

@@ -253,7 +253,8 @@ public class PlayerGun : MonoBehaviour
         if(pCollider.points.Length < 6)
         {
             Destroy(pCollider);
-            tempBullet.transform.GetChild(0).gameObject.AddComponent<BoxCollider2D>();
+            // Destroy waits for the frame's end, so the box is made the trigger here.
+            tempBullet.transform.GetChild(0).gameObject.AddComponent<BoxCollider2D>().isTrigger = true;
         }
         // Set up as a trigger, so hits come through trigger events and the ball is not physically
         // blocked.

@@ -17,6 +17,10 @@ public class RewardCard : MonoBehaviour
 
     private void OnEnable()
     {
+        // Each showing starts face down.
+        gunImage.gameObject.SetActive(false);
+        gunName.gameObject.SetActive(false);
+        coinText.gameObject.SetActive(false);
     }
 
     public void IsGun()

@@ -211,12 +211,9 @@ public class SoundController : MonoBehaviour
 
     public void Stop_randomizerSound()
     {
-        // The stop also depends on the sound setting, so a clip that started before sound was
-        // turned off keeps playing.
-        if (GameManager._instance.IsSound())
-        {
-            randomizerSound.Stop();
-        }
+        // The stop does not depend on the sound setting, so a clip that started before sound was
+        // turned off stops too.
+        randomizerSound.Stop();
 
     }
 

@@ -197,6 +197,8 @@ public class MenuTests : SceneTest
         Assert.Equal(0, PlayerPrefs.GetInt("MyCoins"));
         Assert.Equal(0, PlayerPrefs.GetInt("FistTimeTeamSelected"));
         Assert.Equal("", PlayerPrefs.GetString("TournamentInfo"));
+        Run("press Add100CoinsButton");
+        Assert.Equal(100, PlayerPrefs.GetInt("MyCoins"));
     }
 
     [Fact]

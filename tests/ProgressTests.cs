@@ -65,6 +65,8 @@ public class ProgressTests : SceneTest
         Assert.Equal((100 + coin.myCoinCount).ToString(), TextOf("CoinText"));
         Assert.Equal(5, PlayerPrefs.GetInt("BossDefeatRewardedAtLevel"));
         Assert.False(IsActive("RewardPanel"));
+        Run("call UIManager ShowBossKillRewardPanel");
+        Assert.DoesNotContain(cards, c => c.coinText.gameObject.activeSelf || c.gunName.gameObject.activeSelf || c.gunImage.gameObject.activeSelf);
         Program.Start(null);
         Assert.False(IsActive("RewardPanel"));
 
@@ -90,6 +92,7 @@ public class ProgressTests : SceneTest
         var player = Find<PlayerController>("Player");
         var stairs = player.staircaseToClimb;
         float y = player.transform.position.y;
+        var gunAt = boss.myGun.transform.localPosition;
 
         var hit = LinesOf("call Enemy(Clone) GetDamage 1 true", "wait 0.1");
         int streak = int.Parse(TextOf("HeadshotText").Substring("HEADSHOT x".Length));
@@ -99,6 +102,7 @@ public class ProgressTests : SceneTest
         Run("wait 0.3");
         Assert.Equal(0.75f, Find<Image>("BossHealthBar").fillAmount, 3);
         Run("wait 0.8");
+        Assert.Equal(gunAt, boss.myGun.transform.localPosition);
         Assert.Equal("6", TextOf("ScoreText"));
         Assert.Equal(Vector3.zero, Find<Transform>("Main Camera").localPosition);
         Run("wait 2");
@@ -148,7 +152,12 @@ public class ProgressTests : SceneTest
         Assert.NotEqual(0f, gun.gunGO.transform.localEulerAngles.z);
         Assert.True(player.GetComponent<Rigidbody2D>().isKinematic);
 
-        shot = LinesOf("wait 0.3");
+        int from = lines.Count;
+        for (int frame = 0; frame < 30 && !Object.FindObjectsOfType<EnemyBulletController>().Any(); frame++)
+            Engine.Advance(1 / 60f);
+        Assert.All(Object.FindObjectsOfType<EnemyBulletController>().Single().GetComponentsInChildren<Collider2D>(), c => Assert.True(c.isTrigger));
+        Run("wait 0.3");
+        shot = lines.Skip(from).ToList();
         Assert.Equal(new[] { "[sound] Enemy Gun Shot", "[sound] bodyShot" }, shot.Where(l => l.Contains("Enemy Gun Shot") || l.Contains("bodyShot")));
         Assert.Empty(Object.FindObjectsOfType<EnemyBulletController>());
         Assert.False(player.GetComponent<Rigidbody2D>().isKinematic);
