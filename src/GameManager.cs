@@ -570,7 +570,7 @@ public class GameManager : MonoBehaviour
     }
 
     public GameObject eraSelectionPanel;
-    public GameObject SpriteGetRandomPropSpriteOfCurrentEra(Transform newParent)
+    public GameObject GetRandomPropSpriteOfCurrentEra(Transform newParent)
     {
         return GetSelectedEra().GetRandomPropSprite(newParent);
     }

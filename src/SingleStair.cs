@@ -218,7 +218,7 @@ public class SingleStair : MonoBehaviour
         {
             return;
         }
-        myProp = GameManager._instance.SpriteGetRandomPropSpriteOfCurrentEra(transform);
+        myProp = GameManager._instance.GetRandomPropSpriteOfCurrentEra(transform);
         myProp.transform.position = propPos.position;
 
         // Right-side staircases are mirrored by a 180° Y turn, so the prop is turned the same way.
