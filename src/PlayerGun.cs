@@ -185,19 +185,19 @@ public class PlayerGun : MonoBehaviour
 
         // The fire-point child is moved to the top of the sprite for the shot circle, then 2.5
         // units further for the smoke.
-        Transform maleFirePos = gunSpriteGo.transform.GetChild(0);
+        Transform firePoint = gunSpriteGo.transform.GetChild(0);
 
-        maleFirePos.localPosition = Vector3.zero;
-        Vector3 tempPos = maleFirePos.localPosition;
+        firePoint.localPosition = Vector3.zero;
+        Vector3 tempPos = firePoint.localPosition;
         tempPos.y += y;
-        maleFirePos.localPosition = tempPos;
+        firePoint.localPosition = tempPos;
 
-        GameManager._instance.ShowShotCircle(maleFirePos.position);
+        GameManager._instance.ShowShotCircle(firePoint.position);
 
         tempPos.y += 2.5f;
-        maleFirePos.localPosition = tempPos;
+        firePoint.localPosition = tempPos;
 
-        GameManager._instance.ShowSmoke(maleFirePos.position);
+        GameManager._instance.ShowSmoke(firePoint.position);
 
         Invoke("HasMissedTheEnemy", 1.0f);
 
