@@ -24,7 +24,7 @@ public class CricketTournamentSelectionUI : MonoBehaviour
 
     void OnEnable() {
 
-        // Any button state set here is overwritten by NavigateToEra.
+        // Any button state set here is overwritten by NavigateToTournament.
         if(index == 0)
             prevBtn.interactable = false;
         else if(index + 1 == totalEras.Length)
@@ -32,19 +32,19 @@ public class CricketTournamentSelectionUI : MonoBehaviour
 
         navigateToIndex = GameManager._instance.GetSelectedTournamentIndex();
 
-        NavigateToEra();
+        NavigateToTournament();
 
         
 
     }
 
-    void NavigateToEra()
+    void NavigateToTournament()
     {
         nextBtn.interactable = true;
         prevBtn.interactable = true;
         
-        // Jumps straight to the era without tweening. navigateToIndex must lie in 0 to Length-1,
-        // or the loop never ends.
+        // Jumps straight to the tournament without tweening. navigateToIndex must lie in 0 to
+        // Length-1, or the loop never ends.
         while(true){
 
             if(navigateToIndex == index)
