@@ -71,9 +71,8 @@ public class EnemyGun : MonoBehaviour {
     {
         SoundController._instance.Play_enemyShot(myGunInfo.mySound);
 
-        GameObject clone = Instantiate(bulletPrefab, bulletInitialPos.position, Quaternion.identity) as GameObject;
-        Quaternion rotation = gunGO.transform.rotation;
-        clone.transform.rotation = rotation;
+        GameObject clone = Instantiate(bulletPrefab, bulletInitialPos.position, Quaternion.identity);
+        clone.transform.rotation = gunGO.transform.rotation;
 
         if(myGunInfo.bulletSprite==null)
         {

@@ -174,9 +174,8 @@ public class GameManager : MonoBehaviour
     /// </summary>
     public bool CanUseCoins(int coinsUsed)
     {
-        var temp = false;
         // This spends coins when enough are held; the listeners get the count either way.
-        temp= myCoinManager.CanUseCoins(coinsUsed);
+        var temp = myCoinManager.CanUseCoins(coinsUsed);
         if(OnCoinsChange != null)
         {
             OnCoinsChange(GetCoinsCount());

@@ -238,8 +238,7 @@ public class PlayerGun : MonoBehaviour
     void ShootBulletInDirection(Vector3 dir)
     {
         GameObject tempBullet = Instantiate(bulletPrefab, bulletInitialPos.position, Quaternion.identity);
-        Quaternion tempRot = gunGO.transform.rotation;
-        tempBullet.transform.rotation = tempRot;
+        tempBullet.transform.rotation = gunGO.transform.rotation;
         tempBullet.GetComponentInChildren<SpriteRenderer>().sprite = ballSp;
 
         LeanTween.scale(tempBullet, Vector3.one * 0.2f, 0.5f);
