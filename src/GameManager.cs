@@ -528,15 +528,15 @@ public class GameManager : MonoBehaviour
     {
         // Era comes from the tournament index, not the stored era: below 10 gives era 0, 10 gives
         // era 1, 11 gives era 2, and anything above gives era 3.
-        if (GetSelectedTournamentIndex() < 10)
+        if (GetSelectedTournamentIndex() < (int)TournamentMode.Type.DoubleSidedTower)
         {
             return allEras.totalEras[0];
         }
-        else if (GetSelectedTournamentIndex() == 10)
+        else if (GetSelectedTournamentIndex() == (int)TournamentMode.Type.DoubleSidedTower)
         {
             return allEras.totalEras[1];
         }
-        else if (GetSelectedTournamentIndex() == 11)
+        else if (GetSelectedTournamentIndex() == (int)TournamentMode.Type.StaircaseMadness)
         {
             return allEras.totalEras[2];
         }
