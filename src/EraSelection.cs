@@ -181,7 +181,7 @@ public class EraSelection : MonoBehaviour
     }
 
     /// <summary>
-    /// Presumably an animation event at the end of the hide animation; it deactivates the panel.
+    /// Called by an animation event at the end of the hide animation; it deactivates the panel.
     /// </summary>
     public void AnimationEnded()
     {

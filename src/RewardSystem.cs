@@ -17,7 +17,7 @@ public class RewardSystem : MonoBehaviour {
         blockerForClaim.SetActive(false);
         rewardBtnGO.SetActive(false);
 
-        // Exactly one card is chosen as the bat reward, and the other three each take a different
+        // Exactly one card is chosen as the gun reward, and the other three each take a different
         // coin amount.
         int result = Random.Range(0, myCards.Length);
 
@@ -40,7 +40,7 @@ public class RewardSystem : MonoBehaviour {
                 int temp = Random.Range(0, coins.Count);
                 myCards[i].IsCoin(coins[temp]);
                 // Removing each amount once used stops duplicates; this needs exactly three
-                // non-bat cards, so a different myCards length would run past the coin list.
+                // non-gun cards, so a different myCards length would run past the coin list.
                 coins.RemoveAt(temp);
             }
         }

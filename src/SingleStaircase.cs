@@ -123,7 +123,7 @@ public class SingleStaircase : MonoBehaviour
     }
 
     /// <summary>
-    /// Not called by the shown code.
+    /// Nothing calls this.
     /// </summary>
     void LastStair(SingleStair givenStair)
     {
