@@ -38,9 +38,7 @@ public class MatchTests : SceneTest
         Assert.Equal(21, stairs.Count);
 
         Run("press ReviveButton", "wait 1", "tap");
-        for (int frame = 0; frame < 30 && !UnityEngine.Object.FindObjectsOfType<BulletController>().Any(); frame++)
-            Engine.Advance(1 / 60f);
-        Assert.All(UnityEngine.Object.FindObjectsOfType<BulletController>().Single().GetComponentsInChildren<Collider2D>(), c => Assert.True(c.isTrigger));
+        Assert.All(AwaitOne<BulletController>().GetComponentsInChildren<Collider2D>(), c => Assert.True(c.isTrigger));
     }
 
     [Fact]

@@ -262,7 +262,7 @@ public class MenuTests : SceneTest
         Program.Start(null);
     }
 
-    static int[] Draw() => GameManager._instance.GetTourByIndex(0).quaterfinal.totalMatchesInPool.SelectMany(m => new[] { m.teamA.index, m.teamB.index }).ToArray();
+    static int[] Draw() => Teams(GameManager._instance.GetTourByIndex(0).quaterfinal);
 
     static int Outsider() => Enumerable.Range(0, 10).First(t => !Draw().Contains(t));
 

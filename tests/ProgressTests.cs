@@ -153,9 +153,7 @@ public class ProgressTests : SceneTest
         Assert.True(player.GetComponent<Rigidbody2D>().isKinematic);
 
         int from = lines.Count;
-        for (int frame = 0; frame < 30 && !Object.FindObjectsOfType<EnemyBulletController>().Any(); frame++)
-            Engine.Advance(1 / 60f);
-        Assert.All(Object.FindObjectsOfType<EnemyBulletController>().Single().GetComponentsInChildren<Collider2D>(), c => Assert.True(c.isTrigger));
+        Assert.All(AwaitOne<EnemyBulletController>().GetComponentsInChildren<Collider2D>(), c => Assert.True(c.isTrigger));
         Run("wait 0.3");
         shot = lines.Skip(from).ToList();
         Assert.Equal(new[] { "[sound] Enemy Gun Shot", "[sound] bodyShot" }, shot.Where(l => l.Contains("Enemy Gun Shot") || l.Contains("bodyShot")));
@@ -288,6 +286,4 @@ public class ProgressTests : SceneTest
     static SingleTournament Tour(int index) => GameManager._instance.GetTourByIndex(index);
 
     static TournamentManager Saved() => JsonUtility.FromJson<TournamentManager>(PlayerPrefs.GetString("TournamentInfo"));
-
-    static int[] Teams(SinglePoolMatches pool) => pool.totalMatchesInPool.SelectMany(m => new[] { m.teamA.index, m.teamB.index }).ToArray();
 }

@@ -100,5 +100,16 @@ public abstract class SceneTest : IDisposable
         throw new Exception("the aim never reached the " + score + " box");
     }
 
+    /// <summary>Steps frames until the one object of that type exists, half a second at most, and returns it.</summary>
+    protected static T AwaitOne<T>() where T : Component
+    {
+        for (int frame = 0; frame < 30 && !UnityEngine.Object.FindObjectsOfType<T>().Any(); frame++)
+            Engine.Advance(1 / 60f);
+        return UnityEngine.Object.FindObjectsOfType<T>().Single();
+    }
+
+    /// <summary>The teams of a pool's matches, team A then team B of each.</summary>
+    protected static int[] Teams(SinglePoolMatches pool) => pool.totalMatchesInPool.SelectMany(m => new[] { m.teamA.index, m.teamB.index }).ToArray();
+
     static float Angle(Vector3 v) => Mathf.Atan2(v.y, v.x) * Mathf.Rad2Deg;
 }
